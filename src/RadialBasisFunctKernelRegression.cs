@@ -697,7 +697,7 @@ namespace WindowsFormsApp1
             double MAPE = ComputeMape(Ttr, Ytr);
 
             /* Compute RSquare to evaluate the model. */
-            double RSquare = ComputeRSquare(Ttr, Ytr);
+            double RSquare = ComputeRSquare(Ytr, Ttr);
 
             /* Regression Error Characteristic (REC) Curve */
             double[,] RECCurve = RegressionErrorCCurve(Ttr, Ytr);
