@@ -650,14 +650,13 @@ namespace WindowsFormsApp1
             // First stage cutting.  
             List<double[,]> X_Fold_Original_cut = new List<double[,]>();
             List<double[,]> T_Fold_Original_cut = new List<double[,]>();
+            // One permutation for all folds, so that the folds are disjoint and cover every row.
+            int[] RandArray = M.RandPermV2(Nd);
             for (int cnt = 0; cnt < FoldNum; cnt++)
             {
                 // Each fold is the slice between cut points cnt and cnt+1, so Linspace must return
                 // FoldNum + 1 boundaries.
                 List<int> CutPoint = M.Linspace(0, Nd, FoldNum);
-                // A fresh permutation is drawn for every fold. Unless RandPermV2 is deterministic,
-                // the folds can overlap and may not cover every row.
-                int[] RandArray = M.RandPermV2(Nd);
 
                 // Cut point boundary.
                 int CutLeft = CutPoint[cnt];

@@ -572,12 +572,12 @@ namespace WindowsFormsApp1
             List<double[,]> X_Folds_Mat = new List<double[,]>();
             List<double[,]> T_Folds_Mat = new List<double[,]>();
 
+            /* Scramble order of rows in each of input and target matrices, once for all folds */
+            int[] Scramble = m.RandPermV2(NumData);
+
             for (int k = 0; k < FoldNum; k++)
             {
                 List<int> Index = m.Linspace(0, NumData, FoldNum);
-
-                /* Scramble order of rows in each of input and target matrices */
-                int[] Scramble = m.RandPermV2(NumData);
 
                 /* Obtain new ordered list of rows from Index */
                 int Select_Index_Start = Index[k];

@@ -198,8 +198,7 @@ namespace WindowsFormsApp1
             return Shuffle(OrderList(n), new Random());
         } // End method.
 
-        // A permutation of 0, 1, ..., n - 1 that is the same on every call, so that slices cut
-        // from several calls are disjoint.
+        // A permutation of 0, 1, ..., n - 1 that is the same on every call.
         public int[] RandPermV2(int n)
         {
             return Shuffle(OrderList(n), new Random(2021));
