@@ -355,18 +355,20 @@ namespace WindowsFormsApp1
             double MAPE = 0;
             for (int cnt = 0; cnt < Data_Y.GetLength(0); cnt++)
             {
-                // Zeros are overwritten in the caller's arrays with 1e-5 to avoid division by
-                // zero. The arrays passed in are changed afterward.
-                if (Data_Y[cnt, 0] == 0)
+                // Zeros are taken as 1e-5 to avoid division by zero. The caller's arrays stay as
+                // they are.
+                double Actual = Data_Y[cnt, 0];
+                double Predicted = Y_O[cnt, 0];
+                if (Actual == 0)
                 {
-                    Data_Y[cnt, 0] = 0.00001;
+                    Actual = 0.00001;
                 }
-                if (Y_O[cnt, 0] == 0)
+                if (Predicted == 0)
                 {
-                    Y_O[cnt, 0] = 0.00001;
+                    Predicted = 0.00001;
                 }
 
-                MAPE += Math.Abs((Data_Y[cnt, 0] - Y_O[cnt, 0]) / Data_Y[cnt, 0]);
+                MAPE += Math.Abs((Actual - Predicted) / Actual);
             }
             // The result is a percent. For example, errors of 10% and 30% give MAPE = 20.
             MAPE = MAPE * 100 / Data_Y.GetLength(0);
@@ -414,9 +416,9 @@ namespace WindowsFormsApp1
             int[] errOrdSeq = new int[Nd];
             for (int cnt = 0; cnt < Nd; cnt++)
             {
-                // This is a percentage error relative to the actual value, so an actual value of
-                // zero gives Infinity or NaN.
-                error[cnt, 0] = Math.Abs(ActualVal[cnt, 0] - PredictedVal[cnt, 0]) * 100 / ActualVal[cnt, 0];
+                // This is a percentage error relative to the size of the actual value, so an actual
+                // value of zero gives Infinity or NaN.
+                error[cnt, 0] = Math.Abs(ActualVal[cnt, 0] - PredictedVal[cnt, 0]) * 100 / Math.Abs(ActualVal[cnt, 0]);
                 errOrdSeq[cnt] = cnt;
             } // End cnt.
 

@@ -321,15 +321,18 @@ namespace WindowsFormsApp1
             {
                 // Data_Y is the denominator, so the order of the arguments matters. Here the first
                 // argument holds the actual values.
-                if (Data_Y[i, 0] == 0)
+                // Zeros are taken as 1e-5 without changing the caller's arrays.
+                double Actual = Data_Y[i, 0];
+                double Predicted = Y_O[i, 0];
+                if (Actual == 0)
                 {
-                    Data_Y[i, 0] = 0.00001;
+                    Actual = 0.00001;
                 }
-                if (Y_O[i, 0] == 0)
+                if (Predicted == 0)
                 {
-                    Y_O[i, 0] = 0.00001;
+                    Predicted = 0.00001;
                 }
-                double d = Math.Abs((Data_Y[i, 0] - Y_O[i, 0]) / Data_Y[i, 0]);
+                double d = Math.Abs((Actual - Predicted) / Actual);
                 Sum = Sum + d;
             }
             Sum = Sum * 100 / Data_Y.GetLength(0);
@@ -373,9 +376,9 @@ namespace WindowsFormsApp1
             int[] ErrorIndex = new int[numData];
             for (int i = 0; i < numData; i++)
             {
-                // The percentage is relative to the actual value, so an actual of 0 gives an
-                // infinite or NaN error.
-                AbsError[i, 0] = (Math.Abs((ActualVal[i, 0] - PredictedVal[i, 0]) * 100) / ActualVal[i, 0]);
+                // The percentage is relative to the size of the actual value, so an actual of 0
+                // gives an infinite or NaN error.
+                AbsError[i, 0] = (Math.Abs((ActualVal[i, 0] - PredictedVal[i, 0]) * 100) / Math.Abs(ActualVal[i, 0]));
                 ErrorIndex[i] = i;
             }
 
