@@ -69,11 +69,11 @@ namespace WindowsFormsApp1
             double Time_cv = sw.ElapsedMilliseconds;
 
             // These indices must match the order of the array that CrossValidation returns.
-            double Alpha_Best = Parameters[1];
-            double s_Best = Parameters[0];
+            double s_Best = Parameters[1];
+            double Alpha_Best = Parameters[0];
 
             /* Model learning at the best penalty and gamma */
-            double[,] model = Fit(Xtr, Ttr, Alpha_Best, s_Best);
+            double[,] model = Fit(Xtr, Ttr, s_Best, Alpha_Best);
 
             /* Save training time. */
             double Time_train = sw.ElapsedMilliseconds - Time_cv;
@@ -87,12 +87,12 @@ namespace WindowsFormsApp1
 
 
             /* Predicting training and testing data */
-            double[,] predTr_z = Predict(model, Xtr, Xtr, Alpha_Best);
+            double[,] predTr_z = Predict(model, Xtr, Xtr, s_Best);
             // Remapping turns z-scores into original units as z * ystd + ymean, so every metric
             // below is in the target's own units.
             double[,] predTr = m.ZScoreRemapping(predTr_z, ymean, ystd);
             double[,] ActualPredTr = m.ZScoreRemapping(Ttr, ymean, ystd);
-            double[,] predTe_z = Predict(model, Xtr, Xte, Alpha_Best);
+            double[,] predTe_z = Predict(model, Xtr, Xte, s_Best);
             double[,] predTe = m.ZScoreRemapping(predTe_z, ymean, ystd);
             double[,] ActualPredTe = m.ZScoreRemapping(Tte, ymean, ystd);
 
