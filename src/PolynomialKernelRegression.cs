@@ -219,16 +219,16 @@ namespace WindowsFormsApp1
                         Console.WriteLine("Current Progress is " + Progress.ToString("00.00") + "%.");
 
                         // Mean RMSE.
-                        double Mean_RSME = total_RMSE_folds / FoldNum;
+                        double Mean_RMSE = total_RMSE_folds / FoldNum;
 
                         // Best value.
-                        if (Mean_RSME < RMSE_best)
+                        if (Mean_RMSE < RMSE_best)
                         {
-                            RMSE_best = Mean_RSME;
+                            RMSE_best = Mean_RMSE;
                             alpha_best = alpha;
                             d_best = d;
                             c_best = c;
-                        } // end if (Mean_RSME < RMSE_best).
+                        } // end if (Mean_RMSE < RMSE_best).
 
                     } // end for (int cnt_c = 0; cnt_c < Length_c; cnt_c++).
                 } // end for (int cnt_d = 0; cnt_d < Length_d; cnt_d++).
@@ -737,7 +737,7 @@ namespace WindowsFormsApp1
             double[,] Resi_abs = M.AbsMatrix(Resi);
             // This is the std of the absolute residuals. It is used as sigma, and the band below
             // is prediction ± 2 sigma.
-            double CItwosigma = M.StdMatrixColumn(Resi_abs)[0, 0];
+            double CIsigma = M.StdMatrixColumn(Resi_abs)[0, 0];
 
             // Number of samples in training set.
             int Ntr = Ttr.GetLength(0);
@@ -750,8 +750,8 @@ namespace WindowsFormsApp1
             double Count_Resi_Pos = 0;
             for (int cnt = 0; cnt < Ntr; cnt++)
             {
-                YtrPlus2sigma[cnt, 0] = Ytr[cnt, 0] + 2 * CItwosigma;
-                YtrMinus2sigma[cnt, 0] = Ytr[cnt, 0] - 2 * CItwosigma;
+                YtrPlus2sigma[cnt, 0] = Ytr[cnt, 0] + 2 * CIsigma;
+                YtrMinus2sigma[cnt, 0] = Ytr[cnt, 0] - 2 * CIsigma;
 
                 // Counts samples whose target falls strictly outside the band.
                 if ((Ttr[cnt, 0] > YtrPlus2sigma[cnt, 0]) || (Ttr[cnt, 0] < YtrMinus2sigma[cnt, 0]))

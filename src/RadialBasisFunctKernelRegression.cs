@@ -170,7 +170,7 @@ namespace WindowsFormsApp1
                 {
                     double s = s_List[j];
 
-                    double RMSE_Avg_s_a = 0.0;
+                    double RMSE_Sum_s_a = 0.0;
                     //Iterate N(=FoldNum) subsets to obtain the average RMSE at each parameter setting
                     for (int k = 0; k < FoldNum; k++)
                     {
@@ -179,7 +179,7 @@ namespace WindowsFormsApp1
                         double[,] Y_Os = Predict(model_LS, Xtr_Folds_z[k], Xte_Folds_z[k], s);
 
                         double RMSE_s_a_i = ComputeRmse(Tte_Folds_z[k], Y_Os);
-                        RMSE_Avg_s_a = RMSE_Avg_s_a + RMSE_s_a_i;
+                        RMSE_Sum_s_a = RMSE_Sum_s_a + RMSE_s_a_i;
 
                         count_finishedModels += 1;
                     }
@@ -189,7 +189,7 @@ namespace WindowsFormsApp1
                     Console.WriteLine("Current Progress is " + CP.ToString("00.00") + "%.");
 
                     //Calculate the average RMSE at each parameter setting.
-                    double RMSE_Avg = RMSE_Avg_s_a / FoldNum;
+                    double RMSE_Avg = RMSE_Sum_s_a / FoldNum;
 
                     //Pick the parameter setting index with minimum RMSE
                     if (RMSE_Avg < RMSE_Best) {
