@@ -529,7 +529,6 @@ namespace WindowsFormsApp1
             int Nd = RECCurve.GetLength(1);
             double[,] accuracyVal = M.ExtractMatrixRow(RECCurve, 1);
             double[,] errorVal = M.ExtractMatrixRow(RECCurve, 0);
-            double errorMax = M.FindMaxMatrix(errorVal); // Max error.
 
             // Trapezoid area approximation.
             double TotalArea = 0;
@@ -553,11 +552,9 @@ namespace WindowsFormsApp1
         {
             mMatrix M = new mMatrix();
 
-            // Extract error axis value and accuracy axis value.
-            int Nd = RECCurve.GetLength(1);
-            double[,] accuracyVal = M.ExtractMatrixRow(RECCurve, 1);
+            // Extract error axis value.
             double[,] errorVal = M.ExtractMatrixRow(RECCurve, 0);
-            double errorMax = M.FindMaxMatrix(errorVal) * 1.0; // Max error.
+            double errorMax = M.FindMaxMatrix(errorVal); // Max error.
 
             // The area is divided by the largest error, which puts it in the range [0, 1]. For
             // example, a maximum error of 4 with area 3 gives 0.75. A zero maximum error gives
@@ -582,10 +579,9 @@ namespace WindowsFormsApp1
             int Nd = Data.GetLength(0);
             int Nf = Data.GetLength(1) - 1;
 
-            int[] RandArr = new int[Nd];
             // The first Nd_tr entries of the permutation become training rows and the rest become
             // test rows. Nd_tr + Nd_te must equal Nd.
-            RandArr = M.RandPerm(Nd);
+            int[] RandArr = M.RandPerm(Nd);
 
             // Separate training the testing set.
             int[] trTeArrWithMixSeq_tr = new int[Nd_tr];

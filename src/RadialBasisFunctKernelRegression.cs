@@ -461,15 +461,13 @@ namespace WindowsFormsApp1
         {
             mMatrix m = new mMatrix();
 
-            // The curve is stored as 2 x N, so the number of points is the column count, not the
-            // row count.
-            int NumRow = RECCurve.GetLength(1);
+            // The curve is stored as 2 x N, so the number of points is the column count.
+            int NumPoints = RECCurve.GetLength(1);
             double[,] PrbRECCurve = m.ExtractMatrixRow(RECCurve, 1);
             double[,] AbsErrREECurve = m.ExtractMatrixRow(RECCurve, 0);
-            double MaxAbsErrREECurve = m.FindMaxMatrix(AbsErrREECurve);
 
             double Area = 0.0;
-            for (int i = 0; i < NumRow - 1; i++)
+            for (int i = 0; i < NumPoints - 1; i++)
             {
                 double a = PrbRECCurve[0, i];
                 double b = PrbRECCurve[0, i + 1];
@@ -487,10 +485,8 @@ namespace WindowsFormsApp1
         {
             mMatrix m = new mMatrix();
 
-            int NumRow = RECCurve.GetLength(1);
-            double[,] PrbRECCurve = m.ExtractMatrixRow(RECCurve, 1);
             double[,] AbsErrREECurve = m.ExtractMatrixRow(RECCurve, 0);
-            double MaxAbsErrREECurve = (m.FindMaxMatrix(AbsErrREECurve)) * 1.0;
+            double MaxAbsErrREECurve = m.FindMaxMatrix(AbsErrREECurve);
 
             double AreaUnderREEC = ComputeAreaUnderREECC(RECCurve);
 
@@ -514,8 +510,7 @@ namespace WindowsFormsApp1
             int DataRow = Data.GetLength(0);
             int DataCol = Data.GetLength(1) - 1;
 
-            int[] RandArray = new int[DataRow];
-            RandArray = m.RandPerm(DataRow);
+            int[] RandArray = m.RandPerm(DataRow);
 
             //Store the indices for TrainDataSet and TestDataSet, respectively.
             int[] TrainIndex = new int[Nd_tr];
