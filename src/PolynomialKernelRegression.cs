@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Diagnostics;
-using System.Diagnostics.Eventing.Reader;
 
 namespace WindowsFormsApp1
 {
