@@ -36,9 +36,9 @@ namespace WindowsFormsApp1
             double ystd = DataStd[0, NumCol - 1];
             double[,] Data_z = m.ZScoreNormalization(Data);
 
-            // Convert.ToInt16 rounds to the nearest even integer, so 101 rows give 0.2 * 101 =
-            // 20.2, which becomes 20 test rows and 81 training rows. A product above 32767 throws
-            // OverflowException.
+            // Convert.ToInt16 rounds to the nearest integer (halves to even), so 101 rows give
+            // 0.2 * 101 = 20.2, which becomes 20 test rows and 81 training rows. A product above
+            // 32767 throws OverflowException.
             int Nd_te = Convert.ToInt16(0.2 * NumRow);
             int Nd_tr = NumRow - Nd_te;
             double[,] TrainDataSet = new double[Nd_tr, NumCol];
